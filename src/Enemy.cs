@@ -41,9 +41,9 @@ public class Enemy : Entity
 
     private void Start()
     {
-        // This keeps a reference to the guard's own transform, not a copy, so it moves with the
-        // guard.
-        startingPosition = transform;
+        // The post is a transform of its own, so it stays where the guard started.
+        startingPosition = new GameObject(name + " post").transform;
+        startingPosition.position = transform.position;
         startedLookingLeft = spriteRenderer.flipX;
         if (isPatroling)
         {

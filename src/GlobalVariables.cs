@@ -29,7 +29,7 @@ public static class GlobalVariables
     public static float PLAYER_DRINKING_TIME = 0.6f;
     /// <summary>
     /// Maps remaining time to a piece count from 0 to 6. Checks run from the smallest threshold up,
-    /// so the first match wins: 10 returns 3, 3 or less returns 6, above 13 returns 0. Reordering
+    /// so the first match wins: 10 returns 2, 3 or less returns 6, above 13 returns 0. Reordering
     /// the checks or thresholds so they no longer descend from ZERO to SIX would change the result.
     /// </summary>
     public static int Timer(float time)

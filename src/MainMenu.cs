@@ -8,9 +8,9 @@ public class MainMenu : MonoBehaviour
     public RunHolder runHolder;
 
     /// <summary>
-    /// WaitForSeconds takes seconds, so this waits 1500 seconds.
+    /// Seconds between Continue and the level loading, while the fade plays.
     /// </summary>
-    public float delay = 1500;
+    public float delay = 1.5f;
 
     public GameObject tutorial;
 
@@ -29,10 +29,7 @@ public class MainMenu : MonoBehaviour
 
     public void Continue()
     {
-        // The coroutine runs until its first yield, then StartNewGame is called at once, so the
-        // scene loads before the delay ends and the coroutine later calls StartNewGame again.
         StartCoroutine(LoadLevelAfterDelay(delay));
-        runHolder.StartNewGame();
     }
 
     public void Back()

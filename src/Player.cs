@@ -89,6 +89,8 @@ public class Player : Entity
 
         if (blockingTime >= 0f)
             blockingTime -= Time.deltaTime;
+        if (drinkingTime >= 0f)
+            drinkingTime -= Time.deltaTime;
 
         TimePassed();
     }

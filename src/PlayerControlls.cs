@@ -59,9 +59,7 @@ public class PlayerControlls : MonoBehaviour
             player.rb.velocity = new Vector2(player.speed, player.rb.velocity.y);
             player.spriteRenderer.flipX = false;
         }
-        // The jump is cleared by the ground check, so the up arrow held on the ground jumps again
-        // as soon as the player lands.
-        if (Input.GetKeyDown(KeyCode.W) || Input.GetKey(KeyCode.UpArrow))
+        if (Input.GetKeyDown(KeyCode.W) || Input.GetKeyDown(KeyCode.UpArrow))
         {
             if (!(jumping || falling))
                 player.rb.velocity = new Vector2(player.rb.velocity.x, player.jumpForce);
@@ -118,9 +116,7 @@ public class PlayerControlls : MonoBehaviour
         player.DrinkPotion();
         player.AddInAnimation(GlobalVariables.PLAYER_DRINKING_TIME + 0.3f);
         player.isDrinking = true;
-        // This sets blockingTime, while ResolveDrinking checks drinkingTime, which nothing shown
-        // here decreases.
-        player.blockingTime = GlobalVariables.PLAYER_DRINKING_TIME;
+        player.drinkingTime = GlobalVariables.PLAYER_DRINKING_TIME;
         player.animator.SetBool("Drinking", true);
     }
 

@@ -66,9 +66,10 @@ public static class Program
             return status + $" fade {Scenes.menu.plane.activeSelf} {Scenes.menu.animator.lastTrigger}";
         Player p = Scenes.player;
         UIControl ui = Scenes.ui;
+        int hpLit = new[] { ui.hpPoint1, ui.hpPoint2, ui.hpPoint3, ui.hpPoint4, ui.hpPoint5, ui.hpPoint6 }.Count(t => t.activeSelf);
         int lit = new[] { ui.timerPoint1, ui.timerPoint2, ui.timerPoint3, ui.timerPoint4, ui.timerPoint5, ui.timerPoint6 }.Count(t => t.activeSelf);
         string bools = string.Join(",", p.animator.parameters.Where(a => p.animator.GetBool(a.name)).Select(a => a.name));
-        status += $" | player {p.transform.position} hp {p.hp} potions {ui.potionText.text} {(p.isMonster ? "monster" : "human")}"
+        status += $" | player {p.transform.position} hp {p.hp} ({hpLit} shown) potions {ui.potionText.text} {(p.isMonster ? "monster" : "human")}"
             + $" morph {p.timeToMorph:F2} timer {lit} anim [{bools}] {p.animator.lastTrigger}";
         foreach (var guard in Scenes.guards)
         {

@@ -83,8 +83,12 @@ public static class Scenes
         patroller.isPatroling = true;
         patroller.patrolPoint1 = Make("Point 1", 13, 0.5f).transform;
         patroller.patrolPoint2 = Make("Point 2", 17, 0.5f).transform;
-        patroller.patrolPoint1.gameObject.AddComponent<PointsGizmos>().color = 1;
-        patroller.patrolPoint2.gameObject.AddComponent<PointsGizmos>().color = 2;
+        foreach (var point in new[] { patroller.patrolPoint1, patroller.patrolPoint2 })
+        {
+            var gizmo = point.gameObject.AddComponent<PointsGizmos>();
+            gizmo.color = point == patroller.patrolPoint1 ? 1 : 2;
+            gizmo.size = 0.2f;
+        }
         Guard("Post guard", 24, 2, true, true);
         var shooter = Guard("Ranged guard", 34, 1, false, true);
         shooter.aggresiveRange = 7;

@@ -340,8 +340,8 @@ public class JobTests
     {
         Level();
         var drawn = Engine.DrawGizmos();
-        Assert.Contains($"Sphere (13.00, 0.50, 0.00) radius 0 {Color.blue}", drawn);
-        Assert.Contains($"Sphere (17.00, 0.50, 0.00) radius 0 {Color.red}", drawn);
+        Assert.Contains($"Sphere (13.00, 0.50, 0.00) radius 0.2 {Color.blue}", drawn);
+        Assert.Contains($"Sphere (17.00, 0.50, 0.00) radius 0.2 {Color.red}", drawn);
         Assert.Contains($"WireSphere (0.00, 0.50, 0.00) radius 8 {Color.green}", drawn);
     }
 }

@@ -16,7 +16,8 @@ public static class Program
         string line;
         while (!Application.quitting && (line = Console.ReadLine()) != null)
         {
-            string[] words = line.Split('#')[0].Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            string command = line.Split('#')[0].Trim();
+            string[] words = command.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
                 continue;
             if (words[0] == "hold")
@@ -24,7 +25,7 @@ public static class Program
             else if (words[0] == "wait")
                 Hold("", int.Parse(words[1]));
             else if (words[0] == "click")
-                Click(line.Split('#')[0].Trim().Substring(6));
+                Click(command.Substring(6));
             else if (words[0] == "gizmos")
                 Engine.DrawGizmos().ForEach(Console.WriteLine);
             Console.WriteLine(Status());

@@ -294,6 +294,7 @@ public class Enemy : Entity
             pos = patrolPoint2.transform.position;
         GameObject bul = Instantiate(bullet, pos, Quaternion.identity);
         bul.GetComponent<SpriteRenderer>().flipX = !spriteRenderer.flipX;
+        attackRecolection = maxAttackRecolection;
     }
 
 
@@ -301,7 +302,7 @@ public class Enemy : Entity
     {
         // Any hit makes the guard aggressive; a hit from the human form also reveals the hero's
         // identity.
-        state = State.Aggresive;
+        SwitchToAggresive();
         if(!isMonster)
         {
             knowsIdentity = true;

@@ -156,7 +156,7 @@ public class PlayerControlls : MonoBehaviour
         // The ground probe is the collider's width and almost no height, placed at the feet.
         Vector2 bodyColSize = new Vector2(player.bodyCollider.bounds.size.x, -0.01f);
 
-        if (Physics2D.OverlapBox(feet.position, bodyColSize/2, 0f, groundMask))
+        if (Physics2D.OverlapBox(feet.position, bodyColSize, 0f, groundMask))
             return true;
         else
             return false;

@@ -6,7 +6,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of shared/JOBS.md, played on the example's scenes with keys, frames and clicks.
+/// One test for each thing the game offers, played on the example's scenes with keys, frames and
+/// clicks.
 /// </summary>
 public class JobTests
 {
